@@ -452,14 +452,14 @@ public class BattleMain : MonoBehaviour
             if (isPlayerTurn)
             {
                 // Leech Seed drains the seeded enemy at the start of each player turn, before the
-                // player acts; a fire-type target gets the extra effectiveness message.
+                // player acts; a grass-type target gets the extra effectiveness message.
                 if ( enemyPokemon.seeded == true )
                 {
                     playerPokemon.leech_health(enemyPokemon);
                     yield return StartCoroutine(EnemyPokemonInfo.S.UpdateHealthBar());
                     yield return StartCoroutine(PlayerPokemonInfo.S.UpdateHealthBar());
                     yield return StartCoroutine(BattleDialog.S.ShowMessage("Leech Seed saps enemy " + enemyPokemon.poke_name, true));
-                    if ( enemyPokemon.type == PokeType.fire )
+                    if ( enemyPokemon.type == Type.grass )
                     {
                         yield return StartCoroutine(BattleDialog.S.ShowMessage("It's super effective!", true));
                     }

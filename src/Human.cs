@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// defines the direction that the player sprite is facing
-public enum Direction { down, left, right, up }
 /// <summary>
 /// Base for anything holding up to six pokemon in a fixed array.
 /// </summary>
@@ -42,7 +40,7 @@ public abstract class Human : MonoBehaviour {
 
     // useful function to create bit masks for checking raycasts for tiles
     // input: array of layer names (strings). output: an integer for bit masking (the binary represents the layer name indexes in layers)
-    public int GetLayerMask(string[] layerNames) {
+    public int GetLayerMask(params string[] layerNames) {
         int mask = 0;
         foreach(string layerName in layerNames) {
             mask |= 1 << LayerMask.NameToLayer(layerName);

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum Type {normal, fire, water, grass, flying};
-
-public enum Status {normal, random, burned};
-
 /// <summary>
 /// Creature model. The *_stat fields are the live values that debuffs change; the *_show fields
 /// change only on level-up.
