@@ -110,11 +110,11 @@ public class Attack {
 				damage = UnityEngine.Mathf.FloorToInt (((float) base_damage) / 1.5f);
 			}
 
-			// A crit recomputes from base_damage and replaces any type multiplier. With base 8,
-			// super effective gives 16, but a crit then sets 12.
+			// A crit multiplies the damage as it stands. With base 8, super effective gives 16, and a
+			// crit then 24.
 			if (crit_random <= crit_chance) {
 				crit_hit = true;
-				damage = UnityEngine.Mathf.CeilToInt (((float) base_damage) * 1.5f);
+				damage = UnityEngine.Mathf.CeilToInt (((float) damage) * 1.5f);
 			} 
 
 			// Runs after the multipliers, so weak and floored hits still deal 2.

@@ -1073,7 +1073,7 @@ public class BattleMain : MonoBehaviour
 
                     enemyPokemon.attack_target(playerPokemon, enemyChoice, ref hit, ref crit_hit, ref super_effective,
                         ref not_very_effective, ref not_enough_pp, ref debuff_attack, ref debuff_defense,
-                        ref debuff_accuracy, ref leech_seed, ref burned, false, false);
+                        ref debuff_accuracy, ref leech_seed, ref burned, true, false);
                     string attackMessage = "Enemy " + enemyPokemon.poke_name + " used " + enemyPokemon.attacks[enemyChoice].attack_name + "!";
                     StartCoroutine(BattleDialog.S.ShowMessage(attackMessage, false));
                 }

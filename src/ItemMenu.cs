@@ -140,8 +140,10 @@ public class ItemMenu : MonoBehaviour {
             case(ItemType.potion):
                 // Heals 20; the message always says 20 whatever was actually restored.
                 p.increase_health(20);
-                // set up pokemon
-                PlayerPokemonInfo.S.SetText();
+                // set up pokemon; the battle panel has one only in battle
+                if(Main.S.inBattle) {
+                    PlayerPokemonInfo.S.SetText();
+                }
                 // update health bars
                 StartCoroutine(PokemonMenu.S.UpdateHealthBars());
                 string potion_message = p.poke_name+" gained 20 HP!";

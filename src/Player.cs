@@ -84,7 +84,7 @@ public class Player : Human {
 	void FixedUpdate () {
 		
 		//debugging keys to give players pokemon
-		Pokemon[] givePokemon = new Pokemon[1];
+		Pokemon[] givePokemon = new Pokemon[6];
 		if(Input.GetKeyDown(KeyCode.Alpha1)){
 			givePokemon[0] = Main.S.pokemon_dict["charmander"];
 			Player.S.GivePokemon(givePokemon);

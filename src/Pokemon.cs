@@ -201,21 +201,21 @@ public class Pokemon {
 	}
 
 	/// <summary>
-	/// Sets only the effectiveness flags: grass takes a tenth of its max health, fire and water
-	/// take 1, others a sixteenth. Health is not clamped here and fainted is not set.
+	/// Grass takes a tenth of its max health, fire and water take 1, others a sixteenth; only grass
+	/// sets an effectiveness flag.
 	/// </summary>
 	public void burn(ref bool super_effective, ref bool not_very_effective) {
 		super_effective = false;
 		not_very_effective = false;
 		if (type == Type.grass) {
 			super_effective = true;
-			current_health -= total_health/10;
+			decrease_health(total_health/10);
 		}
 		else if (type == Type.fire || type == Type.water) {
-			current_health -= 1;
+			decrease_health(1);
 		}
 		else {
-			current_health -= total_health/16;
+			decrease_health(total_health/16);
 		}
 	}
 
@@ -291,17 +291,14 @@ public class Pokemon {
 		total_health += 2;
 	}
 	/// <summary>
-	/// Grass targets lose 3 instead of 1. The user heals only while below max, and may go past max
-	/// by up to amt-1.
+	/// Grass targets lose 3 instead of 1. The user heals as much, up to its max.
 	/// </summary>
 	public void leech_health(Pokemon target) {
 		int amt = 1;
 		if (target.type == Type.grass) {
 			amt = 3;
 		}
-		if (current_health < total_health) {
-			current_health += amt;
-		}
+		increase_health(amt);
 		target.current_health -= amt;
 		if (target.current_health <= 0) {
 			target.current_health = 0;
@@ -370,16 +367,18 @@ public class Pokemon {
 	}
 
 	/// <summary>
-	/// Undoes attack and defense debuffs; accuracy debuffs are left as they are.
+	/// Undoes attack, defense and accuracy debuffs.
 	/// </summary>
 	public void clear_modifiers() {
 		Debug.Log("total_defense debuffed = " + total_defense_debuffed_amt);
 
 		attack_stat += total_attack_debuffed_amt;
 		defense_stat += total_defense_debuffed_amt;
+		accuracy += total_accuracy_debuffed_amt;
 
 		total_attack_debuffed_amt = 0;
 		total_defense_debuffed_amt = 0;
+		total_accuracy_debuffed_amt = 0;
 	}
 
 	public void debuff_attack() {

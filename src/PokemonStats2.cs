@@ -40,11 +40,13 @@ public class PokemonStats2 : MonoBehaviour {
 		GTs[4].GetComponent<GUIText>().text = "" + (pokemon.exp_to_next_level - pokemon.exp_this_level);
 		GTs[5].GetComponent<GUIText>().text = "" + pokemon.level;
 
-		// Children 6 to 9 show moves 0 to 3, so attacks needs four entries. A null move is skipped
-		// and its text is left as it was.
+		// Children 6 to 9 show moves 0 to 3, so attacks needs four entries. An empty slot shows "--".
 		for (int i =6; i < 10; i++){
 			if (pokemon.attacks[i-6] != null){
 				GTs[i].GetComponent<GUIText>().text = pokemon.attacks[i-6].attack_name.ToUpper();
+			}
+			else {
+				GTs[i].GetComponent<GUIText>().text = "--";
 			}
 		}
 	}
