@@ -146,6 +146,12 @@ public static class Scene {
         { (71, 122), new Vector3(-95, 65) }, { (-95, 64), new Vector3(71, 121) },
     };
 
+    // The layer each tile's raycasts look for; doors stay on Default.
+    static readonly Dictionary<TileType, string> tileLayers = new Dictionary<TileType, string> {
+        { TileType.immovable, "Immovable" }, { TileType.tree, "Immovable" }, { TileType.water, "WaterTile" },
+        { TileType.longGrass, "Grass" }, { TileType.ledge, "Ledge" }, { TileType.sign, "Sign" }, { TileType.door, "Default" },
+    };
+
     static readonly List<GameObject> roots = new List<GameObject>();
 
     /// <summary>Builds every object inactive, sets its fields, then activates them in creation order.</summary>
@@ -439,27 +445,11 @@ public static class Scene {
                 GameObject o = Child(map, tile.ToString());
                 o.transform.position = new Vector3(x, y);
                 o.AddComponent<BoxCollider>();
-                switch (tile) {
-                    case TileType.immovable:
-                    case TileType.tree:
-                        o.layer = LayerMask.NameToLayer("Immovable");
-                        break;
-                    case TileType.water:
-                        o.layer = LayerMask.NameToLayer("WaterTile");
-                        break;
-                    case TileType.longGrass:
-                        o.layer = LayerMask.NameToLayer("Grass");
-                        break;
-                    case TileType.ledge:
-                        o.layer = LayerMask.NameToLayer("Ledge");
-                        break;
-                    case TileType.sign:
-                        o.layer = LayerMask.NameToLayer("Sign");
-                        o.AddComponent<Sign>();
-                        break;
-                    case TileType.door:
-                        o.AddComponent<Door>().doorPos = doors[(x, y)];
-                        break;
+                o.layer = LayerMask.NameToLayer(tileLayers[tile]);
+                if (tile == TileType.sign) {
+                    o.AddComponent<Sign>();
+                } else if (tile == TileType.door) {
+                    o.AddComponent<Door>().doorPos = doors[(x, y)];
                 }
             }
         }

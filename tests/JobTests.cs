@@ -123,7 +123,7 @@ public class JobTests : Game {
         Assert.Contains("BattleDialog: Charmander used Scratch!", shown);
         Assert.Contains("BattleDialog: Enemy " + BattleMain.S.enemyPokemon.poke_name + " used", shown);
         Assert.Contains("fainted!", shown);
-        Assert.Contains("BattleDialog: Charmander gained ", shown);
+        Assert.Contains("BattleDialog: Charmander gained " + 280 * BattleMain.S.enemyPokemon.level / 4 + " exp!", shown);
         Assert.Contains("BattleDialog: Charmander grew to level 3!", shown);
         Assert.Contains("PlayerPokemonStats/attack: 8", shown);
         Assert.True(fighter.level > 2 && fighter.exp > 0);

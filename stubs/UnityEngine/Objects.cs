@@ -135,8 +135,6 @@ namespace UnityEngine {
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
         /// <summary>A direct child by name, inactive ones too.</summary>
         public Transform Find(string name) {
             return children.FirstOrDefault(c => c.gameObject.name == name);

@@ -17,7 +17,6 @@ namespace UnityEngine {
     }
 
     public class Camera : Component {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect = 1.5f;
 

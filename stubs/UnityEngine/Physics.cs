@@ -41,13 +41,11 @@ namespace UnityEngine {
         public readonly Collider collider;
         public Collision(Collider collider) { this.collider = collider; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct RaycastHit {
         public Collider collider;
         public float distance;
-        public Vector3 point;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
@@ -81,7 +79,7 @@ namespace UnityEngine {
                 }
                 if (!found || distance < hitInfo.distance) {
                     found = true;
-                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = ray.GetPoint(distance) };
+                    hitInfo = new RaycastHit { collider = collider, distance = distance };
                 }
             }
             return found;
