@@ -826,11 +826,6 @@ public class BattleMain : MonoBehaviour
             goto checkWithMana;
         }
 
-        if ( Player.S.pokeballs < 1 )
-        {
-            goto playerItem;
-        }
-
         // Misses and debuffs get no flash, so this pause gives the dialog time on screen before
         // the next message.
         if ( ( hit == false || debuff_attack || debuff_defense || debuff_accuracy ) )

@@ -164,6 +164,17 @@ public class JobTests : Game {
     }
 
     [Fact]
+    public void With_no_balls_left_an_attack_is_followed_by_the_enemy_turn_not_the_bag() {
+        Give("Squirtle", 5);
+        WildBattle();
+        player.pokeballs = 0;
+        string shown = Keys("A A") + KeysUntil("A", () => BattleActionMenu.S.gameObject.activeSelf || ItemMenu.S.gameObject.activeSelf);
+        Assert.Contains("BattleDialog: Squirtle used Tackle!", shown);
+        Assert.Contains("BattleDialog: Enemy " + BattleMain.S.enemyPokemon.poke_name + " used", shown);
+        Assert.False(ItemMenu.S.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void Pokemon_in_battle_switches_for_a_turn_shows_stats_and_backs_out() {
         Give("Charmander", 5);
         Pokemon second = Give("Pidgey", 5);
