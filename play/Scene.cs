@@ -395,8 +395,7 @@ public static class Scene {
     }
 
     static NPC Person(Transform parent, string name, int x, int y, Direction facing, string speech) {
-        GameObject o = new GameObject(name);
-        o.transform.parent = parent;
+        GameObject o = Child(parent.gameObject, name);
         o.layer = LayerMask.NameToLayer("NPC");
         o.transform.position = new Vector3(x, y, -0.1f);
         NPC npc = o.AddComponent<NPC>();

@@ -49,11 +49,7 @@ namespace UnityEngine {
             }
             bool was = activeInHierarchy;
             active = value;
-            if (!was && activeInHierarchy) {
-                EngineLoop.Awaken(this);
-            } else if (was && !activeInHierarchy) {
-                EngineLoop.StopInactive();
-            }
+            EngineLoop.Moved(this, was);
         }
 
         public T AddComponent<T>() where T : Component {
@@ -127,11 +123,7 @@ namespace UnityEngine {
                 parentTransform?.children.Remove(this);
                 parentTransform = value;
                 value?.children.Add(this);
-                if (!was && gameObject.activeInHierarchy) {
-                    EngineLoop.Awaken(gameObject);
-                } else if (was && !gameObject.activeInHierarchy) {
-                    EngineLoop.StopInactive();
-                }
+                EngineLoop.Moved(gameObject, was);
             }
         }
 
