@@ -688,10 +688,16 @@ public class BattleMain : MonoBehaviour
 
                         // SWITCH
                         case 0:
-                            // Choosing the creature already in battle just reopens the menu and
-                            // costs no turn.
+                            // Choosing the creature already in battle, or a fainted one, just
+                            // reopens the menu and costs no turn.
                             if (playerPokemon == Player.S.pokemon[PokemonMenu.S.activeItem])
                             {
+                                continue;
+                            }
+                            else if (Player.S.pokemon[PokemonMenu.S.activeItem].fainted)
+                            {
+                                yield return StartCoroutine(BattleDialog.S.ShowMessage("There is no will to fight!", true));
+                                BattleDialog.S.Hide();
                                 continue;
                             }
                             else

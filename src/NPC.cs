@@ -188,6 +188,11 @@ public class NPC : Human {
 						StartCoroutine("delay");
 						moving = true;
 					}
+					else{
+						// No step is taken, so the count made for it goes back.
+						horizontalDistance -= (int) moveVec.x;
+						verticalDistance -= (int) moveVec.y;
+					}
 				}
 			}
 		}

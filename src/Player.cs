@@ -247,7 +247,7 @@ public class Player : Human {
 					}
 				}
 				else if(targetPos.x > -13 && targetPos.x < 0 && targetPos.y > 63 && targetPos.y < 72 ||
-					targetPos.x > -13 && targetPos.x < -34 && targetPos.y > 63 && targetPos.y < 72 ) {
+					targetPos.x > -34 && targetPos.x < -13 && targetPos.y > 63 && targetPos.y < 72 ) {
 						if(BackgroundMusic.S.source.clip != BackgroundMusic.S.pokemonCenter){
 							BackgroundMusic.S.source.clip = BackgroundMusic.S.pokemonCenter;
 							BackgroundMusic.S.source.Play ();

@@ -201,8 +201,8 @@ public class Pokemon {
 	}
 
 	/// <summary>
-	/// Grass takes a tenth of its max health, fire and water take 1, others a sixteenth; only grass
-	/// sets an effectiveness flag.
+	/// Grass takes a tenth of its max health and is flagged super effective, fire and water take 1
+	/// and are flagged not very effective, others take a sixteenth.
 	/// </summary>
 	public void burn(ref bool super_effective, ref bool not_very_effective) {
 		super_effective = false;
@@ -212,6 +212,7 @@ public class Pokemon {
 			decrease_health(total_health/10);
 		}
 		else if (type == Type.fire || type == Type.water) {
+			not_very_effective = true;
 			decrease_health(1);
 		}
 		else {

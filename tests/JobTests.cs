@@ -178,7 +178,11 @@ public class JobTests : Game {
     public void Pokemon_in_battle_switches_for_a_turn_shows_stats_and_backs_out() {
         Give("Charmander", 5);
         Pokemon second = Give("Pidgey", 5);
+        Give("Rattata", 5).decrease_health(99);
         WildBattle();
+        Assert.Contains("BattleDialog: There is no will to fight!", Keys("RightArrow A DownArrow DownArrow A A"));
+        Assert.Equal("Charmander", BattleMain.S.playerPokemon.poke_name);
+        Keys("S S");
         string shown = Keys("RightArrow A DownArrow A DownArrow A");
         Assert.Contains("PokemonStats1/name: PIDGEY", shown);
         shown = Keys("A");
