@@ -124,10 +124,10 @@ public class Attack {
 			}
 
 			// Example: total health 45 gives ceil(27.0) = 27.
-			int key_fragment_piece_bonus = (int) UnityEngine.Mathf.Ceil (((float)target.total_health) * 0.6f);
-			if (ultimate && damage < key_fragment_piece_bonus) {
+			int ultimate_min_damage = (int) UnityEngine.Mathf.Ceil (((float)target.total_health) * 0.6f);
+			if (ultimate && damage < ultimate_min_damage) {
 				// ultimate attacks deal at least 60% of the target's total health
-				damage = key_fragment_piece_bonus;
+				damage = ultimate_min_damage;
 			}
 
 			UnityEngine.Debug.Log ("damage = " + damage);

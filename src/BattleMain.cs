@@ -241,24 +241,24 @@ public class BattleMain : MonoBehaviour
         GameObject ultimateFlash = playerHyperClaw;
         // This plays on the player's side, so it reads the enemy's ultimate: the flash shows where
         // the hit lands, not who threw it.
-        string poke = enemyPokemon.ultimate_attack.attack_name;
-        if ( poke == "Leaf Storm")
+        string ultimateName = enemyPokemon.ultimate_attack.attack_name;
+        if ( ultimateName == "Leaf Storm")
         {
             ultimateFlash = playerLeafStorm;
         }
-        else if ( poke == "Tidal Wave")
+        else if ( ultimateName == "Tidal Wave")
         {
             ultimateFlash = playerTidalWave;
         }
-        else if ( poke == "Inferno" )
+        else if ( ultimateName == "Inferno" )
         {
             ultimateFlash = playerInferno;
         }
-        else if ( poke == "Tornado" )
+        else if ( ultimateName == "Tornado" )
         {
             ultimateFlash = playerTornado;
         }
-        else if ( poke == "Hyper Claw" )
+        else if ( ultimateName == "Hyper Claw" )
         {
             ultimateFlash = playerHyperClaw;
         }
@@ -296,24 +296,24 @@ public class BattleMain : MonoBehaviour
         GameObject ultimateFlash = enemyHyperClaw;
         // Mirror of flashPlayerUltimate: the player's ultimate name picks the effect drawn over
         // the enemy.
-        string poke = playerPokemon.ultimate_attack.attack_name;
-        if ( poke == "Leaf Storm")
+        string ultimateName = playerPokemon.ultimate_attack.attack_name;
+        if ( ultimateName == "Leaf Storm")
         {
             ultimateFlash = enemyLeafStorm;
         }
-        else if ( poke == "Tidal Wave")
+        else if ( ultimateName == "Tidal Wave")
         {
             ultimateFlash = enemyTidalWave;
         }
-        else if ( poke == "Inferno" )
+        else if ( ultimateName == "Inferno" )
         {
             ultimateFlash = enemyInferno;
         }
-        else if ( poke == "Tornado" )
+        else if ( ultimateName == "Tornado" )
         {
             ultimateFlash = enemyTornado;
         }
-        else if ( poke == "Hyper Claw" )
+        else if ( ultimateName == "Hyper Claw" )
         {
             ultimateFlash = enemyHyperClaw;
         }

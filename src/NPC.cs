@@ -127,53 +127,53 @@ public class NPC : Human {
 			
 			if(randomAttempt < wanderingRate){
 				wanderingTime = 0;
-				int truesituation = Random.Range(0, 4);
+				int wanderChoice = Random.Range(0, 4);
 				
 				// Blocked directions fall through to the next one in the order left, right, up,
 				// down; a 4 means every tried direction was blocked, so no step is taken.
-				if(truesituation == 0){
+				if(wanderChoice == 0){
 					direction = Direction.left;
 					// horizontalDistance and verticalDistance count tiles from the start point,
 					// keeping the NPC within plus or minus the wander limits.
 					if(CheckForObstacle ()|| horizontalDistance == -horizontalWanderLimit){
-						truesituation += 1;
+						wanderChoice += 1;
 					}
 					else{
 						horizontalDistance -= 1;
 					}			
 				}
 				
-				if(truesituation == 1){
+				if(wanderChoice == 1){
 					direction = Direction.right;
 					if(CheckForObstacle ()|| horizontalDistance == horizontalWanderLimit){
-						truesituation += 1;
+						wanderChoice += 1;
 					}
 					else{
 						horizontalDistance += 1;
 					}	
 				}	
 				
-				if(truesituation == 2){
+				if(wanderChoice == 2){
 					direction = Direction.up;
 					if(CheckForObstacle ()|| verticalDistance == verticalWanderLimit){
-						truesituation += 1;
+						wanderChoice += 1;
 					}
 					else{
 						verticalDistance += 1;
 					}	
 				}
 				
-				if(truesituation == 3){
+				if(wanderChoice == 3){
 					direction = Direction.down;
 					if(CheckForObstacle ()|| verticalDistance == -verticalWanderLimit){
-						truesituation += 1;
+						wanderChoice += 1;
 					}
 					else{
 						verticalDistance -= 1;
 					}	
 				}	
 				
-				if(truesituation != 4){
+				if(wanderChoice != 4){
 					// moveVec here still matches the new direction because CheckForObstacle just
 					// reset it.
 					leavingPos = pos;
