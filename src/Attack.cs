@@ -86,8 +86,8 @@ public class Attack {
 		}
 
 		if (damage_attack) {
-			float attacker_power = (float) attacker.attack_stat;
-			float target_defense = (float) target.defense_stat;
+			float attacker_power = attacker.attack_stat;
+			float target_defense = target.defense_stat;
 			if (ultimate) {
 				// Ultimate attacks add back the defense lost to debuffs, so debuffs don't raise
 				// ultimate damage.
@@ -107,14 +107,14 @@ public class Attack {
 				super_effective = true;
 			} else if (is_not_very_effective (attack_type, target.type)) {
 				not_very_effective = true;
-				damage = UnityEngine.Mathf.FloorToInt (((float) base_damage) / 1.5f);
+				damage = UnityEngine.Mathf.FloorToInt (base_damage / 1.5f);
 			}
 
 			// A crit multiplies the damage as it stands. With base 8, super effective gives 16, and a
 			// crit then 24.
 			if (crit_random <= crit_chance) {
 				crit_hit = true;
-				damage = UnityEngine.Mathf.CeilToInt (((float) damage) * 1.5f);
+				damage = UnityEngine.Mathf.CeilToInt (damage * 1.5f);
 			} 
 
 			// Runs after the multipliers, so weak and floored hits still deal 2.
@@ -124,7 +124,7 @@ public class Attack {
 			}
 
 			// Example: total health 45 gives ceil(27.0) = 27.
-			int ultimate_min_damage = (int) UnityEngine.Mathf.Ceil (((float)target.total_health) * 0.6f);
+			int ultimate_min_damage = (int) UnityEngine.Mathf.Ceil (target.total_health * 0.6f);
 			if (ultimate && damage < ultimate_min_damage) {
 				// ultimate attacks deal at least 60% of the target's total health
 				damage = ultimate_min_damage;

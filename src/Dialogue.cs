@@ -40,8 +40,7 @@ public class Dialogue : MonoBehaviour {
         newColor.a = 255f;
         GameObject.Find("DialogueBackground").GetComponent<GUITexture>().color = newColor;
         // set the text of the UI to the messsage
-        GameObject newObj = transform.Find("Text").gameObject;
-        Text text = newObj.GetComponent<Text>();
+        Text text = transform.Find("Text").GetComponent<Text>();
         text.text = message;
         // we are in dialogue cant press anything else
         Main.S.inDialogue = true;

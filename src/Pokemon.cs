@@ -426,7 +426,7 @@ public class Pokemon {
 
 	public void recover() {
 		current_health = total_health;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < attack_slots_num; i++) {
 			if (attacks[i] != null) {
 				attacks[i].pp_current = attacks[i].pp_total;
 			}
